@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 
-public class AlbItinerarySearch : MonoBehaviour
+public class AlbItinerarySearch : MonoBehaviour, IMenu
 {
 	public GameObject Tuto;
 

@@ -1,0 +1,12 @@
+namespace AlsaRa
+{
+    public static class LoadingManager
+    {
+        public static float SecondCompletion;
+
+        public static void SetSecondCompletion(float pCompletion)
+        {
+            SecondCompletion = pCompletion;
+        }
+    }
+}

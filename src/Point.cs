@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Point : MapObject
+{
+    public Vector3 WorldCoordinates;
+}

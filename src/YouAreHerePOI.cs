@@ -1,0 +1,36 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+// The "you are here" point: where the table stands.
+public class YouAreHerePOI : MonoBehaviour, IModule
+{
+    public Vector3 WorldCoordinates;
+
+    public IEnumerator Setup(Style pStyle, List<DataNode> pNode = null, string pLanguage = "fr")
+    {
+        WorldCoordinates = BaseApplication.GetInstance().CoordSystem.GPSToWorld(Config.Other.TabCoord);
+        yield break;
+    }
+
+    public void Activate()
+    {
+    }
+
+    public void Deactivate()
+    {
+    }
+
+    public bool SetMode(int pMode)
+    {
+        return false;
+    }
+
+    public void UpdateModule()
+    {
+    }
+
+    public void UpdateLanguage()
+    {
+    }
+}
