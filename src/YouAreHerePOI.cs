@@ -12,25 +12,4 @@ public class YouAreHerePOI : MonoBehaviour, IModule
         WorldCoordinates = BaseApplication.GetInstance().CoordSystem.GPSToWorld(Config.Other.TabCoord);
         yield break;
     }
-
-    public void Activate()
-    {
-    }
-
-    public void Deactivate()
-    {
-    }
-
-    public bool SetMode(int pMode)
-    {
-        return false;
-    }
-
-    public void UpdateModule()
-    {
-    }
-
-    public void UpdateLanguage()
-    {
-    }
 }

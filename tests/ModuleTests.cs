@@ -56,7 +56,7 @@ public class ModuleTests
     {
         Kelmis.Start();
         DataManager lData = DataManager.GetInstance();
-        Assert.Equal("falaises", lData.GetNode("Sites").Parent.Id);
+        Assert.Same(lData.GetNode("falaises"), lData.GetNode("Sites").Parent);
         DataNode lChapelle = lData.GetNode("Chapelle");
         Assert.Equal("Sites", lChapelle.Parent.Id);
         Vector3 lPoint = ((Point)lChapelle.MapObject).WorldCoordinates;

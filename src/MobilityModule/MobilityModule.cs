@@ -26,27 +26,6 @@ namespace MobilityModule
             yield break;
         }
 
-        public void Activate()
-        {
-        }
-
-        public void Deactivate()
-        {
-        }
-
-        public bool SetMode(int pMode)
-        {
-            return false;
-        }
-
-        public void UpdateModule()
-        {
-        }
-
-        public void UpdateLanguage()
-        {
-        }
-
         public void CalculateItinerary(SearchAdressInfo pFrom, SearchAdressInfo pTo, DateTime pDate, int pHour, int pMinute, bool pIsArrivalTime)
         {
             DateTime lWhen = pDate.Date.AddHours(pHour).AddMinutes(pMinute);
