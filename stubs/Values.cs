@@ -80,9 +80,9 @@ namespace UnityEngine
         public float SampleHeight(Vector3 pWorldPosition) => 0;
     }
 
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Trilinear }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Clamp }
 
     public class Texture : Object
     {
