@@ -10,12 +10,12 @@ public class AlbDragAndDropPin : MonoBehaviour
 
     public void SetWorldPosition(Vector3 pWorldPosition)
     {
-        GetComponentInChildren<Point>().WorldCoordinates = pWorldPosition;
+        GetComponentInChildren<Point>(true).WorldCoordinates = pWorldPosition;
     }
 
     public void SetVisibilityOnMap(bool pVisibility)
     {
-        GetComponentInChildren<Point>().gameObject.SetActive(pVisibility);
+        GetComponentInChildren<Point>(true).gameObject.SetActive(pVisibility);
     }
 
     // Drop handler: pWorldPosition is where the drag and the terrain raycast land.

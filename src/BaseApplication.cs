@@ -45,7 +45,7 @@ public abstract class BaseApplication : MonoBehaviour
         Style.sStyles.Clear();
         CameraMgr = new CameraManager();
         WorldMng = new WorldManager();
-        new GameObject("Main Camera").AddComponent<Camera>();
+        new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         InitApp();
     }
 

@@ -175,6 +175,8 @@ public class DynamicScreenModule : MonoBehaviour, IModule
         displayVideo.gameObject.SetActive(true);
 
         // render video
+        if (player.targetTexture != null)
+            player.targetTexture.Release();
         RenderTexture renderTexture = new RenderTexture((int)displayVideo.rectTransform.rect.width, (int)displayVideo.rectTransform.rect.height, 24);
         player.targetTexture = renderTexture;
         player.renderMode = VideoRenderMode.RenderTexture;

@@ -30,16 +30,19 @@ public class ExternalAppStyle : InfosEnum
 };
 public class ExternalAppModule : MonoBehaviour, IModule
 {
-    
+    GameObject mButton;
+
     #region Module base functions
     public void Activate()
     {
         this.gameObject.SetActive(true);
+        mButton?.SetActive(true);
     }
 
     public void Deactivate()
     {
         this.gameObject.SetActive(false);
+        mButton?.SetActive(false);
     }
 
     public bool SetMode(int pMode)
@@ -65,6 +68,7 @@ public class ExternalAppModule : MonoBehaviour, IModule
 
         //Pas d'initialisation à faire car c'est un bloc externe déjà developpé 
         GameObject lGO = new GameObject("ExtAppButton");
+        mButton = lGO;
         RectTransform lExtButtonRect = lGO.AddComponent<RectTransform>();
         lExtButtonRect.SetParent(BaseApplication.GetInstance().MainCanvas.transform);
         lExtButtonRect.localScale = Vector3.one;

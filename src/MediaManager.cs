@@ -34,7 +34,7 @@ namespace AlsaRa
                 return null;
             Texture2D lTexture = new Texture2D(2, 2) { filterMode = pFilter, wrapMode = pWrap };
             lTexture.LoadImage(File.ReadAllBytes(lPath));
-            Sprite lSprite = Sprite.Create(lTexture, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
+            Sprite lSprite = Sprite.Create(lTexture, new Rect(0, 0, lTexture.width, lTexture.height), new Vector2(0.5f, 0.5f));
             lSprite.name = pId;
             return lSprite;
         }

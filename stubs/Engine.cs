@@ -51,6 +51,8 @@ namespace UnityEngine
 
         public GameObject gameObject => this;
 
+        public string tag;
+
         public bool activeSelf { get; private set; } = true;
 
         internal bool activeInHierarchy => activeSelf && (transform.parent == null ? StandIn.Roots.Contains(this) : transform.parent.gameObject.activeInHierarchy);
@@ -68,7 +70,7 @@ namespace UnityEngine
             string[] lParts = pPath.Split('/', 2);
             return StandIn.Roots.Where(pRoot => pRoot.activeSelf && pRoot.name == lParts[0])
                 .Select(pRoot => lParts.Length == 1 ? pRoot.transform : pRoot.transform.Find(lParts[1]))
-                .FirstOrDefault(pFound => pFound != null)?.gameObject;
+                .FirstOrDefault(pFound => pFound != null && pFound.gameObject.activeInHierarchy)?.gameObject;
         }
 
         public void SetActive(bool value)
@@ -110,11 +112,11 @@ namespace UnityEngine
             return mComponents.FirstOrDefault(pType.IsInstanceOfType);
         }
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            T lFound = GetComponent<T>();
+            T lFound = includeInactive || activeInHierarchy ? GetComponent<T>() : default;
             for (int i = 0; lFound == null && i < transform.childCount; i++)
-                lFound = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
+                lFound = transform.GetChild(i).gameObject.GetComponentInChildren<T>(includeInactive);
             return lFound;
         }
 
@@ -138,7 +140,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         public void SendMessage(string pMethodName)
         {

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's value types, log, clock, application paths and plain components.
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -69,7 +70,7 @@ namespace UnityEngine
     {
         public Rect rect = new Rect(0, 0, 1, 1);
 
-        public static Camera main => Object.FindObjectOfType<Camera>();
+        public static Camera main => StandIn.All(false).FirstOrDefault(pGO => pGO.tag == "MainCamera")?.GetComponent<Camera>();
     }
 
     public class Terrain : Behaviour
@@ -88,6 +89,7 @@ namespace UnityEngine
     {
         public FilterMode filterMode;
         public TextureWrapMode wrapMode;
+        public int width, height;
     }
 
     public class Texture2D : Texture
@@ -96,6 +98,8 @@ namespace UnityEngine
 
         public Texture2D(int pWidth, int pHeight)
         {
+            width = pWidth;
+            height = pHeight;
         }
 
         // Keeps the bytes; nothing is decoded.
@@ -111,6 +115,8 @@ namespace UnityEngine
         public RenderTexture(int pWidth, int pHeight, int pDepth)
         {
         }
+
+        public void Release() { }
     }
 
     public class Sprite : Object

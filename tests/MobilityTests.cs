@@ -46,6 +46,7 @@ public class MobilityTests
         Kelmis.Click(Search + "Calculate");
         Assert.Equal("Falaise d'Aval, Étretat", lSearch.Destination.GetComponentInChildren<InputField>().text);
         Assert.All(mMobility.LastResearch, pItinerary => Assert.Equal(lTime, pItinerary.ArrivalTime - pItinerary.TotalTime));
+        lSearch.SetEditable(true);
         Kelmis.Click(Search + "ArrivalTime");
         Kelmis.Click(Search + "Calculate");
         Assert.All(mMobility.LastResearch, pItinerary => Assert.Equal(lTime, pItinerary.ArrivalTime));
@@ -64,7 +65,7 @@ public class MobilityTests
         Kelmis.Frames(4);
         Itinerary lBus = mMobility.LastResearch.Single(pItinerary => pItinerary.Modes[0] == Itinerary.Mode.BUS);
         Assert.Equal(Utils.SecondsToDisplayMinutes((int)lBus.TotalTime.TotalSeconds), Kelmis.Find<Text>(Results + "ModesLine/BUS/Text").text);
-        Assert.False(GameObject.Find(Results + "ModesLine/PRIVATETAXI").activeSelf);
+        Assert.Null(GameObject.Find(Results + "ModesLine/PRIVATETAXI"));
         Assert.NotNull(GameObject.Find("Itinerary BUS+WALK"));
         Assert.Null(GameObject.Find("Itinerary BIKE"));
 

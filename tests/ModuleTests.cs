@@ -19,7 +19,7 @@ public class ModuleTests
         lButton.GetComponent<Button>().onClick.Invoke();
         Assert.Contains("External app launched", lOutput.ToString());
 
-        UnityEngine.Object.Destroy(lButton.gameObject);
+        UnityEngine.Object.FindObjectOfType<ExternalAppModule>().Deactivate();
         string lStyles = Path.GetTempFileName();
         File.WriteAllText(lStyles, "[{\"ref\": \"ExternalApp\", \"ExtApp_dll\": \"\"}]");
         Style.LoadStyleFromModule(lStyles);
