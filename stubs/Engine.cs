@@ -68,7 +68,7 @@ namespace UnityEngine
         public static GameObject Find(string pPath)
         {
             string[] lParts = pPath.Split('/', 2);
-            return StandIn.Roots.Where(pRoot => pRoot.activeSelf && pRoot.name == lParts[0])
+            return StandIn.Roots.Where(pRoot => pRoot.name == lParts[0])
                 .Select(pRoot => lParts.Length == 1 ? pRoot.transform : pRoot.transform.Find(lParts[1]))
                 .FirstOrDefault(pFound => pFound != null && pFound.gameObject.activeInHierarchy)?.gameObject;
         }
