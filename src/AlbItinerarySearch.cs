@@ -76,14 +76,14 @@ public class AlbItinerarySearch : MonoBehaviour, IMenu
 		SetStyle();
 		if (tutoIsActivated)
 		{
-			RectTransform rectTransform = Departure.ListResult as RectTransform;
-			Vector2 anchoredPosition = (Departure.ListResult as RectTransform).anchoredPosition;
-			anchoredPosition.y -= 80f;
-			rectTransform.anchoredPosition = anchoredPosition;
-			RectTransform rectTransform2 = Destination.ListResult as RectTransform;
-			Vector2 anchoredPosition2 = (Destination.ListResult as RectTransform).anchoredPosition;
-			anchoredPosition2.y -= 80f;
-			rectTransform2.anchoredPosition = anchoredPosition2;
+			RectTransform departureList = Departure.ListResult as RectTransform;
+			Vector2 departurePosition = departureList.anchoredPosition;
+			departurePosition.y -= 80f;
+			departureList.anchoredPosition = departurePosition;
+			RectTransform destinationList = Destination.ListResult as RectTransform;
+			Vector2 destinationPosition = destinationList.anchoredPosition;
+			destinationPosition.y -= 80f;
+			destinationList.anchoredPosition = destinationPosition;
 		}
 	}
 
@@ -100,49 +100,49 @@ public class AlbItinerarySearch : MonoBehaviour, IMenu
 	public void SetDepartureFromTable()
 	{
 		Departure.SetGPSInfo(Conversion.Lambert93ToWGS84(Config.Other.TabCoord));
-		if (BaseApplication.GetModule<YouAreHerePOI>(out var m))
+		if (BaseApplication.GetModule<YouAreHerePOI>(out var poi))
 		{
-			DeparturePin.SetWorldPosition(m.WorldCoordinates);
+			DeparturePin.SetWorldPosition(poi.WorldCoordinates);
 		}
 	}
 
 	public void SetDestinationFromNode(DataNode pNode)
 	{
-		Vector3 zero = Vector3.zero;
-		if (!(pNode.MapObject != null))
+		Vector3 worldPos = Vector3.zero;
+		if (pNode.MapObject == null)
 		{
 			return;
 		}
-		if (pNode.MapObject is Point)
+		if (pNode.MapObject is Point point)
 		{
-			zero = (pNode.MapObject as Point).WorldCoordinates;
+			worldPos = point.WorldCoordinates;
 		}
 		else
 		{
-			if (!(pNode.MapObject is Track))
+			if (!(pNode.MapObject is Track track))
 			{
 				return;
 			}
-			zero = (pNode.MapObject as Track).Points[0];
+			worldPos = track.Points[0];
 		}
-		Destination.SetGPSInfo(Conversion.Lambert93ToWGS84(BaseApplication.GetInstance().CoordSystem.WorldToGPS(zero)));
-		DestinationPin.SetWorldPosition(zero);
+		Destination.SetGPSInfo(Conversion.Lambert93ToWGS84(BaseApplication.GetInstance().CoordSystem.WorldToGPS(worldPos)));
+		DestinationPin.SetWorldPosition(worldPos);
 	}
 
 	private void DepartureSetFromResearch(SearchAdressInfo info)
 	{
-		GPSCoords gPSCoords = Conversion.WGS84ToLambert93(new GPSCoords(info.GpsCoord.y, info.GpsCoord.x));
-		Vector3 vector = BaseApplication.GetInstance().CoordSystem.GPSToWorld(gPSCoords);
-		vector.y = BaseApplication.GetInstance().WorldMng.GetTerrainAltitudeUnder(vector);
-		DeparturePin.SetWorldPosition(vector);
+		GPSCoords gpsCoords = Conversion.WGS84ToLambert93(new GPSCoords(info.GpsCoord.y, info.GpsCoord.x));
+		Vector3 worldPos = BaseApplication.GetInstance().CoordSystem.GPSToWorld(gpsCoords);
+		worldPos.y = BaseApplication.GetInstance().WorldMng.GetTerrainAltitudeUnder(worldPos);
+		DeparturePin.SetWorldPosition(worldPos);
 	}
 
 	private void DestinationSetFromResearch(SearchAdressInfo info)
 	{
-		GPSCoords gPSCoords = Conversion.WGS84ToLambert93(new GPSCoords(info.GpsCoord.y, info.GpsCoord.x));
-		Vector3 vector = BaseApplication.GetInstance().CoordSystem.GPSToWorld(gPSCoords);
-		vector.y = BaseApplication.GetInstance().WorldMng.GetTerrainAltitudeUnder(vector);
-		DestinationPin.SetWorldPosition(vector);
+		GPSCoords gpsCoords = Conversion.WGS84ToLambert93(new GPSCoords(info.GpsCoord.y, info.GpsCoord.x));
+		Vector3 worldPos = BaseApplication.GetInstance().CoordSystem.GPSToWorld(gpsCoords);
+		worldPos.y = BaseApplication.GetInstance().WorldMng.GetTerrainAltitudeUnder(worldPos);
+		DestinationPin.SetWorldPosition(worldPos);
 	}
 
 	private void DepartureSetFromPin(Vector3 worldPos)
@@ -159,10 +159,10 @@ public class AlbItinerarySearch : MonoBehaviour, IMenu
 
 	private void InitDateAndHour()
 	{
-		Transform transform = Hour.GetComponentInChildren<VerticalLayoutGroup>().transform;
-		InitDateContent(transform, transform.GetChild(0).gameObject, 24);
-		Transform transform2 = Minutes.GetComponentInChildren<VerticalLayoutGroup>().transform;
-		InitDateContent(transform2, transform2.GetChild(0).gameObject, 60);
+		Transform hourContent = Hour.GetComponentInChildren<VerticalLayoutGroup>().transform;
+		InitDateContent(hourContent, hourContent.GetChild(0).gameObject, 24);
+		Transform minuteContent = Minutes.GetComponentInChildren<VerticalLayoutGroup>().transform;
+		InitDateContent(minuteContent, minuteContent.GetChild(0).gameObject, 60);
 		Date.onClick.AddListener(DateClicked);
 		Date.GetComponentInChildren<Text>().text = Utils.UpperFirstLetter(currentDate.ToString("dddd dd MMMM"));
 		SetTimeToNow();
@@ -170,28 +170,16 @@ public class AlbItinerarySearch : MonoBehaviour, IMenu
 
 	public void SetTimeToNow()
 	{
-		int num = 24;
-		int num2 = DateTime.Now.AddMinutes(5.0).Hour;
-		int currentPage = num - num2 - 1;
-		num = 60;
-		num2 = DateTime.Now.AddMinutes(5.0).Minute;
-		int currentPage2 = num - num2 - 1;
-		Hour.CurrentPage = currentPage;
-		Minutes.CurrentPage = currentPage2;
+		Hour.CurrentPage = 24 - DateTime.Now.AddMinutes(5).Hour - 1;
+		Minutes.CurrentPage = 60 - DateTime.Now.AddMinutes(5).Minute - 1;
 		CoroutineObject.GetInstance().StartCoroutine(Hack());
 	}
 
 	private IEnumerator Hack()
 	{
 		yield return null;
-		int num = 24;
-		int num2 = DateTime.Now.AddMinutes(5.0).Hour;
-		int pScreenNumber = num - num2 - 1;
-		num = 60;
-		num2 = DateTime.Now.AddMinutes(5.0).Minute;
-		int pScreenNumber2 = num - num2 - 1;
-		Hour.GoToScreen(pScreenNumber, smooth: false);
-		Minutes.GoToScreen(pScreenNumber2, smooth: false);
+		Hour.GoToScreen(24 - DateTime.Now.AddMinutes(5).Hour - 1, smooth: false);
+		Minutes.GoToScreen(60 - DateTime.Now.AddMinutes(5).Minute - 1, smooth: false);
 	}
 
 	private void InitDateContent(Transform parent, GameObject baseObj, int max)
@@ -205,35 +193,35 @@ public class AlbItinerarySearch : MonoBehaviour, IMenu
 
 	private void DateClicked()
 	{
-		if (!(currentCalendar != null))
+		if (currentCalendar == null)
 		{
 			currentCalendar = Calendar.Create(currentDate);
 			currentCalendar.Validated = CalendarValidated;
 			currentCalendar.Canceled = CalendarCanceled;
-			currentCalendar.transform.SetParent(base.transform);
+			currentCalendar.transform.SetParent(transform);
 			(currentCalendar.transform as RectTransform).anchoredPosition3D = new Vector3(68f, -285f, 0f);
 		}
 	}
 
 	private void DepartureOrArrivalClicked(bool setToArrival)
 	{
-		Color color = Style.GetStyle("AlbatreMenu").GetColor(AlbatreMenuStyle.MobiliteColor);
-		Color color2 = new Color(0.9254902f, 0.9254902f, 0.9254902f);
-		Color color3 = Color.white;
-		Color color4 = new Color(0.23529412f, 0.23529412f, 0.23529412f);
+		Color selectedColor = Style.GetStyle("AlbatreMenu").GetColor(AlbatreMenuStyle.MobiliteColor);
+		Color unselectedColor = new Color(0.9254902f, 0.9254902f, 0.9254902f);
+		Color selectedTextColor = Color.white;
+		Color unselectedTextColor = new Color(0.23529412f, 0.23529412f, 0.23529412f);
 		if (setToArrival)
 		{
-			DepartureTime.image.color = color2;
-			DepartureTime.GetComponentInChildren<Text>().color = color4;
-			ArrivalTime.image.color = color;
-			ArrivalTime.GetComponentInChildren<Text>().color = color3;
+			DepartureTime.image.color = unselectedColor;
+			DepartureTime.GetComponentInChildren<Text>().color = unselectedTextColor;
+			ArrivalTime.image.color = selectedColor;
+			ArrivalTime.GetComponentInChildren<Text>().color = selectedTextColor;
 		}
 		else
 		{
-			DepartureTime.image.color = color;
-			DepartureTime.GetComponentInChildren<Text>().color = color3;
-			ArrivalTime.image.color = color2;
-			ArrivalTime.GetComponentInChildren<Text>().color = color4;
+			DepartureTime.image.color = selectedColor;
+			DepartureTime.GetComponentInChildren<Text>().color = selectedTextColor;
+			ArrivalTime.image.color = unselectedColor;
+			ArrivalTime.GetComponentInChildren<Text>().color = unselectedTextColor;
 		}
 		isArrivalTime = setToArrival;
 	}
@@ -253,7 +241,7 @@ public class AlbItinerarySearch : MonoBehaviour, IMenu
 
 	public void CalculateItinerary()
 	{
-		if (!BaseApplication.GetModule<MobilityModule.MobilityModule>(out var m))
+		if (!BaseApplication.GetModule<MobilityModule.MobilityModule>(out var mobility))
 		{
 			return;
 		}
@@ -273,7 +261,7 @@ public class AlbItinerarySearch : MonoBehaviour, IMenu
 		Calculate.gameObject.SetActive(value: false);
 		LoadingSearch.gameObject.SetActive(value: true);
 		Tuto.SetActive(value: false);
-		m.CalculateItinerary(Departure.CurrentInfo, Destination.CurrentInfo, currentDate, 23 - Hour.CurrentPage, 59 - Minutes.CurrentPage, isArrivalTime);
+		mobility.CalculateItinerary(Departure.CurrentInfo, Destination.CurrentInfo, currentDate, 23 - Hour.CurrentPage, 59 - Minutes.CurrentPage, isArrivalTime);
 	}
 
 	public void SetEditable(bool edit)
@@ -298,10 +286,10 @@ public class AlbItinerarySearch : MonoBehaviour, IMenu
 		LoadingSearch.SetActive(value: false);
 		DeparturePin.SetVisibilityOnMap(pVisibility: false);
 		DestinationPin.SetVisibilityOnMap(pVisibility: false);
-		if (BaseApplication.GetModule<MobilityModule.MobilityModule>(out var m) && m.LastResearchInfo != null)
+		if (BaseApplication.GetModule<MobilityModule.MobilityModule>(out var mobility) && mobility.LastResearchInfo != null)
 		{
-			Departure.SetInfoFromResult(m.LastResearchInfo.From);
-			Destination.SetInfoFromResult(m.LastResearchInfo.To);
+			Departure.SetInfoFromResult(mobility.LastResearchInfo.From);
+			Destination.SetInfoFromResult(mobility.LastResearchInfo.To);
 		}
 	}
 
@@ -329,7 +317,7 @@ public class AlbItinerarySearch : MonoBehaviour, IMenu
 	{
 		try
 		{
-			UnityEngine.Object.Destroy(base.gameObject);
+			UnityEngine.Object.Destroy(gameObject);
 		}
 		catch
 		{
