@@ -21,49 +21,47 @@ public class AlbItineraryResults : MonoBehaviour
 
 	public void Init()
 	{
-		menu = base.GetComponent<RectTransform>();
+		menu = GetComponent<RectTransform>();
 		InitModesButtons();
 		CoroutineObject.GetInstance().StartCoroutine(CreateItineraryButtonAndTrack());
 	}
 
 	private void InitModesButtons()
 	{
-		Transform transform = menu.Find("ModesLine");
-		for (int i = 0; i < transform.childCount; i++)
+		Transform modesLine = menu.Find("ModesLine");
+		for (int i = 0; i < modesLine.childCount; i++)
 		{
-			if (transform.GetChild(i).name.Contains("BUS"))
+			if (modesLine.GetChild(i).name.Contains("BUS"))
 			{
-				textByModes.Add(Itinerary.Mode.BUS, transform.GetChild(i).Find("Text").GetComponentInChildren<Text>());
-				buttonsByModes.Add(Itinerary.Mode.BUS, transform.GetChild(i).GetComponent<Button>());
+				textByModes.Add(Itinerary.Mode.BUS, modesLine.GetChild(i).Find("Text").GetComponentInChildren<Text>());
+				buttonsByModes.Add(Itinerary.Mode.BUS, modesLine.GetChild(i).GetComponent<Button>());
 			}
-			else if (transform.GetChild(i).name.Contains("WALK"))
+			else if (modesLine.GetChild(i).name.Contains("WALK"))
 			{
-				textByModes.Add(Itinerary.Mode.WALK, transform.GetChild(i).Find("Text").GetComponentInChildren<Text>());
-				buttonsByModes.Add(Itinerary.Mode.WALK, transform.GetChild(i).GetComponent<Button>());
+				textByModes.Add(Itinerary.Mode.WALK, modesLine.GetChild(i).Find("Text").GetComponentInChildren<Text>());
+				buttonsByModes.Add(Itinerary.Mode.WALK, modesLine.GetChild(i).GetComponent<Button>());
 			}
-			else if (transform.GetChild(i).name.Contains("BIKE"))
+			else if (modesLine.GetChild(i).name.Contains("BIKE"))
 			{
-				textByModes.Add(Itinerary.Mode.BIKE, transform.GetChild(i).Find("Text").GetComponentInChildren<Text>());
-				buttonsByModes.Add(Itinerary.Mode.BIKE, transform.GetChild(i).GetComponent<Button>());
+				textByModes.Add(Itinerary.Mode.BIKE, modesLine.GetChild(i).Find("Text").GetComponentInChildren<Text>());
+				buttonsByModes.Add(Itinerary.Mode.BIKE, modesLine.GetChild(i).GetComponent<Button>());
 			}
-			else if (transform.GetChild(i).name.Contains("PRIVATETAXI"))
+			else if (modesLine.GetChild(i).name.Contains("PRIVATETAXI"))
 			{
-				textByModes.Add(Itinerary.Mode.PRIVATETAXI, transform.GetChild(i).Find("Text").GetComponentInChildren<Text>());
-				buttonsByModes.Add(Itinerary.Mode.PRIVATETAXI, transform.GetChild(i).GetComponent<Button>());
+				textByModes.Add(Itinerary.Mode.PRIVATETAXI, modesLine.GetChild(i).Find("Text").GetComponentInChildren<Text>());
+				buttonsByModes.Add(Itinerary.Mode.PRIVATETAXI, modesLine.GetChild(i).GetComponent<Button>());
 			}
-			else if (transform.GetChild(i).name.Contains("RIDESHARING"))
+			else if (modesLine.GetChild(i).name.Contains("RIDESHARING"))
 			{
-				textByModes.Add(Itinerary.Mode.RIDESHARING, transform.GetChild(i).Find("Text").GetComponentInChildren<Text>());
-				buttonsByModes.Add(Itinerary.Mode.RIDESHARING, transform.GetChild(i).GetComponent<Button>());
+				textByModes.Add(Itinerary.Mode.RIDESHARING, modesLine.GetChild(i).Find("Text").GetComponentInChildren<Text>());
+				buttonsByModes.Add(Itinerary.Mode.RIDESHARING, modesLine.GetChild(i).GetComponent<Button>());
 			}
 		}
-		using Dictionary<Itinerary.Mode, Button>.KeyCollection.Enumerator enumerator = buttonsByModes.Keys.GetEnumerator();
-		while (enumerator.MoveNext())
+		foreach (Itinerary.Mode lMode in buttonsByModes.Keys)
 		{
-			Itinerary.Mode lmod = enumerator.Current;
-			buttonsByModes[lmod].onClick.AddListener(delegate
+			buttonsByModes[lMode].onClick.AddListener(delegate
 			{
-				SelectMode(lmod);
+				SelectMode(lMode);
 			});
 		}
 	}
@@ -81,16 +79,16 @@ public class AlbItineraryResults : MonoBehaviour
 			textByModes[key].color = color;
 			textByModes[key].transform.parent.Find("Image").GetComponent<Image>().color = color;
 		}
-		bool flag = false;
+		bool lShown = false;
 		for (int i = 0; i < mItineraries.Count; i++)
 		{
-			bool flag2 = mItineraries[i].Modes.Contains(selectedMode);
-			itemsByItineraries[mItineraries[i]].gameObject.SetActive(flag2);
-			if (!flag && flag2)
+			bool lHasMode = mItineraries[i].Modes.Contains(selectedMode);
+			itemsByItineraries[mItineraries[i]].gameObject.SetActive(lHasMode);
+			if (!lShown && lHasMode)
 			{
 				mItineraries[i].Show();
 				itemsByItineraries[mItineraries[i]].GetComponent<ItineraryMenuItem>().Select();
-				flag = true;
+				lShown = true;
 			}
 			else
 			{
@@ -102,31 +100,31 @@ public class AlbItineraryResults : MonoBehaviour
 
 	private IEnumerator CreateItineraryButtonAndTrack()
 	{
-		if (BaseApplication.GetModule<MobilityModule.MobilityModule>(out var m))
+		if (BaseApplication.GetModule<MobilityModule.MobilityModule>(out var lModule))
 		{
-			mItineraries = m.LastResearch;
+			mItineraries = lModule.LastResearch;
 			Transform lParent = menu.Find("Scroll/Viewport/Content");
 			Dictionary<Itinerary.Mode, float> timeByMode = new Dictionary<Itinerary.Mode, float>();
 			for (int i = 0; i < mItineraries.Count; i++)
 			{
-				GameObject gameObject = Object.Instantiate(Resources.Load<GameObject>("ItineraryMenuItem"));
-				gameObject.transform.SetParent(lParent);
+				GameObject lItem = Object.Instantiate(Resources.Load<GameObject>("ItineraryMenuItem"));
+				lItem.transform.SetParent(lParent);
 				Itinerary lIt = mItineraries[i];
-				gameObject.GetComponent<ItineraryMenuItem>().Init(lIt);
+				lItem.GetComponent<ItineraryMenuItem>().Init(lIt);
 				lIt.CreateTracks();
-				gameObject.GetComponent<Button>().onClick.AddListener(delegate
+				lItem.GetComponent<Button>().onClick.AddListener(delegate
 				{
 					ItineraryClicked(lIt);
 				});
-				itemsByItineraries.Add(mItineraries[i], gameObject.GetComponent<RectTransform>());
-				gameObject.SetActive(mItineraries[i].Modes.Contains(selectedMode));
+				itemsByItineraries.Add(mItineraries[i], lItem.GetComponent<RectTransform>());
+				lItem.SetActive(mItineraries[i].Modes.Contains(selectedMode));
 				if (mItineraries[i].Modes.Count > 0)
 				{
 					if (!timeByMode.ContainsKey(mItineraries[i].Modes[0]))
 					{
 						timeByMode.Add(mItineraries[i].Modes[0], float.MaxValue);
 					}
-					if (mItineraries[i].TotalTime.TotalSeconds < (double)timeByMode[mItineraries[i].Modes[0]])
+					if (mItineraries[i].TotalTime.TotalSeconds < timeByMode[mItineraries[i].Modes[0]])
 					{
 						timeByMode[mItineraries[i].Modes[0]] = (float)mItineraries[i].TotalTime.TotalSeconds;
 					}
@@ -144,11 +142,11 @@ public class AlbItineraryResults : MonoBehaviour
 					textByModes[key].text = Utils.SecondsToDisplayMinutes((int)timeByMode[key]);
 				}
 			}
-			foreach (Itinerary.Mode key2 in buttonsByModes.Keys)
+			foreach (Itinerary.Mode key in buttonsByModes.Keys)
 			{
-				if (!timeByMode.ContainsKey(key2))
+				if (!timeByMode.ContainsKey(key))
 				{
-					buttonsByModes[key2].gameObject.SetActive(value: false);
+					buttonsByModes[key].gameObject.SetActive(value: false);
 				}
 			}
 			Itinerary.Mode mode = Itinerary.Mode.BUS;
