@@ -205,9 +205,9 @@ public class GMapsModule : MonoBehaviour, IModule
         }
         if (placemark["Polygon"] != null)
         {
-            XmlNodeList placemarks = placemark["Polygon"]["outerBoundaryIs"].ChildNodes;
+            XmlNodeList boundaries = placemark["Polygon"]["outerBoundaryIs"].ChildNodes;
             List<List<GPSCoords>> points = new List<List<GPSCoords>>();
-            foreach (XmlNode child in placemarks)
+            foreach (XmlNode child in boundaries)
             {
                 if (child.Name == "LinearRing")
                 {
@@ -342,11 +342,11 @@ public class GMapsModule : MonoBehaviour, IModule
                     }
                     for (int i = 0; i < listOfMediaName.Count; i++)
                     {
-                        JSONNode mediaNode2 = new JSONObject();
-                        mediaNode2["url"] = listOfMediaName[i];
-                        mediaNode2["type"] = "image";
+                        JSONNode mediaJSon = new JSONObject();
+                        mediaJSon["url"] = listOfMediaName[i];
+                        mediaJSon["type"] = "image";
 
-                        node["content"]["medias"].Add(mediaNode2);
+                        node["content"]["medias"].Add(mediaJSon);
                     }
                 }
             }
