@@ -153,15 +153,15 @@ public class DynamicScreenModule : MonoBehaviour, IModule
         }
     }
 
-    void SetMedia(MediaInfo lInfo)
+    void SetMedia(MediaInfo pInfo)
     {
-        switch (lInfo.TypeMedia)
+        switch (pInfo.TypeMedia)
         {
             case MediaType.Image:
-                SetImage(lInfo.Image);
+                SetImage(pInfo.Image);
                 break;
             case MediaType.Video:
-                SetVideo(lInfo.Video);
+                SetVideo(pInfo.Video);
                 break;
         }
 
