@@ -85,8 +85,8 @@ public class ExternalAppModule : MonoBehaviour, IModule
         lExtButtonRect.offsetMax = new Vector2(-lOffset.z, -lOffset.y);// z : right value, y : top value
 
         string dllPath = Path.Combine(Application.dataPath, "Managed", lExtAppStyle.GetString(ExternalAppStyle.DllName));
-        Assembly _module = Assembly.LoadFile(dllPath);
-        System.Type extClass = _module.GetType("Launch");
+        Assembly lAssembly = Assembly.LoadFile(dllPath);
+        System.Type extClass = lAssembly.GetType("Launch");
         gameObject.AddComponent(extClass);
 
 
